@@ -17,7 +17,6 @@ using System.ServiceModel;
 using ZAdmin;
 using Utils;
 using MethodExtensions;
-using IServ.Service1;
 
 public partial class widgets_ArticlePresenter : System.Web.UI.UserControl
 {
