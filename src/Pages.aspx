@@ -1,0 +1,3 @@
+<%@ Page Language="C#" MasterPageFile="~/Site.master" Title="Pages" %>
+<asp:Content ContentPlaceHolderID="Content" runat="server">
+</asp:Content>
