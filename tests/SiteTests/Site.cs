@@ -70,15 +70,17 @@ namespace SiteTests
                 File.Copy(file, file.Replace(from, to), true);
         }
 
-        /// <summary>Runs SQL on the site's database with the sqlite3 shell.</summary>
-        public void Sql(string sql)
+        /// <summary>Runs SQL on the site's database with the sqlite3 shell; returns what it prints.</summary>
+        public string Sql(string sql)
         {
-            var shell = Process.Start(new ProcessStartInfo("sqlite3", "-bail " + Path.Combine(Folder, "App_Data", "zadmin.db")) { RedirectStandardInput = true, RedirectStandardError = true });
+            var shell = Process.Start(new ProcessStartInfo("sqlite3", "-bail " + Path.Combine(Folder, "App_Data", "zadmin.db")) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true });
             shell.StandardInput.Write(sql);
             shell.StandardInput.Close();
+            string output = shell.StandardOutput.ReadToEnd();
             string error = shell.StandardError.ReadToEnd();
             shell.WaitForExit();
             Assert.True(shell.ExitCode == 0, error);
+            return output.Trim();
         }
 
         /// <summary>Writes a file into the site, making its folder.</summary>
