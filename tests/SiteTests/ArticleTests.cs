@@ -23,12 +23,6 @@ namespace SiteTests
                     (17, 1, 'Golf', 'Head G', '2026-01-07', 40, 1), (18, 1, 'Hidden', '', '2026-01-08', 99, 0);");
         }
 
-        private string Article(string text)
-        {
-            site.Sql("DELETE FROM articles WHERE id = 1; INSERT INTO articles (id, column_id, title, text, published) VALUES (1, 9, 'Host', '" + text + "', 0);");
-            return site.Get("Detail.aspx?ID=1&title=Host");
-        }
-
         /// <summary>The titles that an ArticlesList shows, leading, intro and links in order.</summary>
         private static string Titles(string html)
         {
@@ -43,7 +37,7 @@ namespace SiteTests
         [Fact]
         public void ArticlePresenterMovesAModuleIntoItsHolder()
         {
-            string html = Article("<p>Intro</p>{module:Hello|Greeting=Hi}<p>End</p>");
+            string html = site.Article("<p>Intro</p>{module:Hello|Greeting=Hi}<p>End</p>");
             string holder = Regex.Match(html, "<p>Intro</p><div id=\"(zholder_\\w+)\"></div><p>End</p>").Groups[1].Value;
             string wrapper = Regex.Match(html, "<div id='(ctrl_\\w+)'>\\s*<span class=\"hello\">Hi</span>\\s*</div>").Groups[1].Value;
             Assert.NotEmpty(holder);
@@ -55,7 +49,7 @@ namespace SiteTests
         [Fact]
         public void AMissingModuleShowsAnErrorAndTheRestOfTheArticle()
         {
-            string html = Article("<p>Intro</p>{module:Missing}<p>End</p>{module:Hello|Greeting=Hi}");
+            string html = site.Article("<p>Intro</p>{module:Missing}<p>End</p>{module:Hello|Greeting=Hi}");
             Assert.Contains("Module Load Error", html);
             Assert.Matches("<p>Intro</p><div id=\"zholder_\\w+\"></div><p>End</p>", html);
             Assert.Contains("<span class=\"hello\">Hi</span>", html);
@@ -64,7 +58,7 @@ namespace SiteTests
         [Fact]
         public void ArticlesListShowsAStoredListByName()
         {
-            string html = Article("{widget:ArticlesList;Name=news}");
+            string html = site.Article("{widget:ArticlesList;Name=news}");
             Assert.Equal("Golf,Foxtrot,Echo,Delta,Charlie", Titles(html));
             Assert.Matches("<div class=\"leading-item item-1\">\\s*<h2><a href=\"Detail.aspx\\?ID=17&title=Head\\+G\">Golf</a></h2>", html);
             Assert.Contains("<div class=\"intro-item item-1 column2\">", html);
@@ -83,7 +77,7 @@ namespace SiteTests
         public void ArticlesListOrderings()
         {
             site.Sql("UPDATE articles_list SET ordering = 'TA', spaging = 0;");
-            Assert.Equal("Alpha,Bravo,Charlie,Delta,Echo", Titles(Article("{widget:ArticlesList;Name=news}")));
+            Assert.Equal("Alpha,Bravo,Charlie,Delta,Echo", Titles(site.Article("{widget:ArticlesList;Name=news}")));
             site.Sql("UPDATE articles_list SET ordering = 'MC';");
             Assert.Equal("Charlie,Foxtrot,Echo,Golf,Alpha", Titles(site.Get("Detail.aspx?ID=1")));
         }
@@ -94,7 +88,7 @@ namespace SiteTests
             site.Sql(@"WITH RECURSIVE n(i) AS (SELECT 30 UNION ALL SELECT i + 1 FROM n WHERE i < 41)
                     INSERT INTO articles (id, column_id, title, date) SELECT i, 3, 'Third ' || i, '2025-01-01 10:00:' || i FROM n;
                 INSERT INTO articles (id, column_id, title, published) VALUES (50, 3, 'Third hidden', 0);");
-            string html = Article("{widget:ArticlesList;Categories=3;Name=}");
+            string html = site.Article("{widget:ArticlesList;Categories=3;Name=}");
             Assert.Equal(1, Count(html, "class=\"leading-item item-"));
             Assert.Equal(4, Count(html, "class=\"intro-item item-"));
             Assert.Equal(5, Count(html, "class=\"link-item item-"));
@@ -107,12 +101,12 @@ namespace SiteTests
             site.Sql(@"INSERT INTO articles (id, column_id, title, date) VALUES
                 (51, 5, 'Five A', '2025-02-01'), (52, 5, 'Five B', '2025-02-02'), (53, 5, 'Five C', '2025-02-03'),
                 (54, 5, 'Five D', '2025-02-04'), (55, 5, 'Five E', '2025-02-05'), (56, 5, 'Five F', '2025-02-06');");
-            string html = Article("{widget:ArticlesList;Categories=5;DataID=7}");
+            string html = site.Article("{widget:ArticlesList;Categories=5;DataID=7}");
             Assert.Equal("Five F,Five E,Five D,Five C,Five B", Titles(html));
             Assert.Contains("Page 1 of 2", html);
 
             // An unknown DataID falls back to the ad-hoc layout: 1 leading, 4 intro, 5 links.
-            html = Article("{widget:ArticlesList;Categories=5;DataID=99}");
+            html = site.Article("{widget:ArticlesList;Categories=5;DataID=99}");
             Assert.Equal("Five F,Five E,Five D,Five C,Five B,Five A", Titles(html));
             Assert.Equal(4, Count(html, "class=\"intro-item item-"));
             Assert.Contains("Page 1 of 1", html);

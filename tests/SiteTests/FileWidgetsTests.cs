@@ -34,12 +34,6 @@ namespace SiteTests
 </xsl:stylesheet>");
         }
 
-        private string Article(string text)
-        {
-            site.Sql("INSERT OR REPLACE INTO articles (id, column_id, title, text, published) VALUES (1, 9, 'Host', '" + text + "', 0);");
-            return site.Get("Detail.aspx?ID=1");
-        }
-
         private static string Files(string html)
         {
             return string.Join(",", Regex.Matches(html, "<a href=\"files/docs/([^\"]+)\">").Select(m => m.Groups[1].Value));
@@ -48,17 +42,17 @@ namespace SiteTests
         [Fact]
         public void DownloadFilesListsTheAllowedFilesAndSortsByAClickedHeader()
         {
-            string html = Article("{widget:DownloadFiles;PointerName=docs}");
+            string html = site.Article("{widget:DownloadFiles;PointerName=docs}");
             Assert.Equal("a.pdf,b.doc", Files(html));
             Assert.Matches("<img src=\"images/icons/file.png\" alt=\"\" />\\s*<a href=\"files/docs/a.pdf\">a.pdf</a>\\s*</td>\\s*<td>pdf</td>\\s*<td>1.5 KB</td>", html);
             Assert.Contains("<img src=\"images/icons/doc.png\" alt=\"\" />", html);
             Assert.Contains("<th style=\"width:70%\">", html);
 
-            html = Site.PostBackHtml(site.PostBack("Detail.aspx?ID=1", html, "Size"));
+            html = Site.PostBackHtml(site.PostBack("Detail.aspx?ID=1&title=Host", html, "Size"));
             Assert.Equal("b.doc,a.pdf", Files(html));
             Assert.Matches("class=\"selected asc\"[^>]*>Size</a>", html);
 
-            html = Site.PostBackHtml(site.PostBack("Detail.aspx?ID=1", html, "Size"));
+            html = Site.PostBackHtml(site.PostBack("Detail.aspx?ID=1&title=Host", html, "Size"));
             Assert.Equal("a.pdf,b.doc", Files(html));
             Assert.Matches("class=\"selected desc\"[^>]*>Size</a>", html);
         }
@@ -67,7 +61,7 @@ namespace SiteTests
         public void DownloadFilesHidesTheColumnsThatAreNotRendered()
         {
             site.Sql("UPDATE download_paths SET render_type = 0, render_date = 0, render_icon = 0;");
-            string html = Article("{widget:DownloadFiles;PointerName=docs}");
+            string html = site.Article("{widget:DownloadFiles;PointerName=docs}");
             Assert.Contains("<th style=\"width:90%\">", html);
             Assert.DoesNotContain(">Type</a>", html);
             Assert.DoesNotContain("<td>pdf</td>", html);
@@ -75,7 +69,7 @@ namespace SiteTests
             Assert.Contains("<td>1.5 KB</td>", html);
 
             site.Sql("UPDATE download_paths SET render_size = 0, render_header = 0;");
-            html = Article("{widget:DownloadFiles;PointerName=docs}");
+            html = site.Article("{widget:DownloadFiles;PointerName=docs}");
             Assert.DoesNotContain("<th", html);
             Assert.Contains("<td style=\"width:100%\">", html);
         }
@@ -83,13 +77,13 @@ namespace SiteTests
         [Fact]
         public void RandomImageShowsOneImageOfItsFolder()
         {
-            string html = Article("{widget:RandomImage;Name=banner}");
+            string html = site.Article("{widget:RandomImage;Name=banner}");
             Assert.Matches("<span class=\"zadmin-randomimage-holder\"><a href=\"http://example.org/\"><img src=\"images/banner/(one|two).jpg\" alt=\"\" style=\"max-width:200px;\" /></a></span>", html);
 
-            html = Article("{widget:RandomImage;Name=plain}");
+            html = site.Article("{widget:RandomImage;Name=plain}");
             Assert.Matches("<span class=\"zadmin-randomimage-holder\"><img src=\"images/banner/(one|two).jpg\" alt=\"\"  /></span>", html);
 
-            html = Article("{widget:RandomImage;Name=empty}");
+            html = site.Article("{widget:RandomImage;Name=empty}");
             Assert.DoesNotContain("zadmin-randomimage-holder", html);
         }
 
@@ -114,12 +108,12 @@ namespace SiteTests
         [Fact]
         public void XmlContentTransformsAFileOrAUrl()
         {
-            Assert.Matches("<ul class=\"feed\">\\s*<li>First</li>\\s*<li>Second</li>\\s*</ul>", Article("{widget:XmlContent;XmlName=feed}"));
+            Assert.Matches("<ul class=\"feed\">\\s*<li>First</li>\\s*<li>Second</li>\\s*</ul>", site.Article("{widget:XmlContent;XmlName=feed}"));
 
             site.Sql("UPDATE xml_content SET isXmlUrl = 1, xmlUrl = '" + site.BaseUrl + "files/feed.xml';");
-            Assert.Matches("<ul class=\"feed\">\\s*<li>Remote</li>\\s*</ul>", Article("{widget:XmlContent;XmlName=feed}"));
+            Assert.Matches("<ul class=\"feed\">\\s*<li>Remote</li>\\s*</ul>", site.Article("{widget:XmlContent;XmlName=feed}"));
 
-            Assert.Matches("<div class=\"xml-content\">\\s*</div>", Article("{widget:XmlContent;XmlName=unknown}"));
+            Assert.Matches("<div class=\"xml-content\">\\s*</div>", site.Article("{widget:XmlContent;XmlName=unknown}"));
         }
     }
 }

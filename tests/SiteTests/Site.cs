@@ -91,6 +91,13 @@ namespace SiteTests
             File.WriteAllText(file, text);
         }
 
+        /// <summary>Shows an article of the given text, as Detail.aspx?ID=1&amp;title=Host.</summary>
+        public string Article(string text)
+        {
+            Sql("INSERT OR REPLACE INTO articles (id, column_id, title, text, published) VALUES (1, 9, 'Host', '" + text + "', 0);");
+            return Get("Detail.aspx?ID=1&title=Host");
+        }
+
         public string Get(string path)
         {
             HttpResponseMessage response = client.GetAsync(BaseUrl + path).Result;
