@@ -39,6 +39,7 @@ http {
       listen 127.0.0.1:$port;
       root $site;
       rewrite ^/$ /Default.aspx last;
+      rewrite ^/([^/.]+)$ /Pages.aspx?\$1 last;
       location / {
          include /etc/nginx/fastcgi_params;
          fastcgi_param PATH_INFO "";

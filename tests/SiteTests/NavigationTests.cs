@@ -74,6 +74,8 @@ namespace SiteTests
             Assert.Contains("<a href=\"team\">Team</a>", Part(html, "multilevel-menu"));
             Assert.Contains("<li class=\"2 team\"><a href=\"team\">Team</a></li>", Part(html, "pages"));
             Assert.Contains("<li class=\"2 team\"><a href=\"team\">Team</a></li>", Part(html, "pages-footer"));
+
+            Assert.Contains("<li class=\"2 team selected\"><a href=\"team\">Team</a></li>", Part(site.Get("team"), "pages"));
         }
 
         [Fact]
