@@ -48,11 +48,11 @@ namespace SiteTests
             Assert.Contains("<img src=\"images/icons/doc.png\" alt=\"\" />", html);
             Assert.Contains("<th style=\"width:70%\">", html);
 
-            html = Site.PostBackHtml(site.PostBack("Detail.aspx?ID=1&title=Host", html, "Size"));
+            html = Site.ResponseHtml(site.PostBack("Detail.aspx?ID=1&title=Host", html, "Size"));
             Assert.Equal("b.doc,a.pdf", Files(html));
             Assert.Matches("class=\"selected asc\"[^>]*>Size</a>", html);
 
-            html = Site.PostBackHtml(site.PostBack("Detail.aspx?ID=1&title=Host", html, "Size"));
+            html = Site.ResponseHtml(site.PostBack("Detail.aspx?ID=1&title=Host", html, "Size"));
             Assert.Equal("a.pdf,b.doc", Files(html));
             Assert.Matches("class=\"selected desc\"[^>]*>Size</a>", html);
         }

@@ -83,7 +83,7 @@ namespace SiteTests
         {
             string first = site.Get("Pages.aspx?about");
             string reload = site.Get("Pages.aspx?about");
-            string postBack = Site.PostBackHtml(site.PostBack("Pages.aspx?about", reload));
+            string postBack = Site.ResponseHtml(site.PostBack("Pages.aspx?about", reload));
             foreach (string html in new[] { first, reload, postBack })
             {
                 string footer = Part(html, "pages-footer");

@@ -100,10 +100,7 @@ namespace SiteTests
 
         public string Get(string path)
         {
-            HttpResponseMessage response = client.GetAsync(BaseUrl + path).Result;
-            string html = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.StatusCode == HttpStatusCode.OK, html);
-            return html;
+            return ResponseHtml(client.GetAsync(BaseUrl + path).Result);
         }
 
         /// <summary>
@@ -120,7 +117,8 @@ namespace SiteTests
             return client.PostAsync(BaseUrl + path, new FormUrlEncodedContent(fields)).Result;
         }
 
-        public static string PostBackHtml(HttpResponseMessage response)
+        /// <summary>The page that a request answered with 200.</summary>
+        public static string ResponseHtml(HttpResponseMessage response)
         {
             string html = response.Content.ReadAsStringAsync().Result;
             Assert.True(response.StatusCode == HttpStatusCode.OK, html);
