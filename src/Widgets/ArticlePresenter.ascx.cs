@@ -21,9 +21,9 @@ using MethodExtensions;
 public partial class widgets_ArticlePresenter : System.Web.UI.UserControl
 {
    /// <summary>
-   /// Parses the article once, on the first request, and keeps the module list, holder ids and
-   /// property strings in ViewState so Page_Load can rebuild the modules on every request,
-   /// postbacks included.
+   /// Parses the article on the first request, and again on a postback when the article's view
+   /// state is minimized, and keeps the module list, holder ids and property strings in ViewState
+   /// so Page_Load can rebuild the modules on every request, postbacks included.
    /// </summary>
    public void ParseArticle(string textToParse)
    {
@@ -31,9 +31,9 @@ public partial class widgets_ArticlePresenter : System.Web.UI.UserControl
       string moduleHolders = string.Empty;
       string moduleProperties = string.Empty;
 
-      // On a postback the modules come back from ViewState, so parsing again would only repeat
-      // that work.
-      if (this.IsPostBack) return;
+      // On a postback the article and the modules come back from ViewState, so parsing again
+      // would only repeat that work, unless the article's view state is off.
+      if (this.IsPostBack && this.litArticle.EnableViewState) return;
 
       string html = string.Empty;
 

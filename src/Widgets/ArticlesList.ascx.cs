@@ -67,7 +67,7 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
 
     /// <summary>
     /// Builds the list definition and the article query, then renders. The placeholder stays hidden
-    /// if ad-hoc mode has no categories.
+    /// if ad-hoc mode has no categories, or if no category is a number.
     /// </summary>
     private void bindData()
     {
@@ -111,7 +111,7 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
             // normal mode
             definition = ZAdmin.ArticlesList.GetArticlesListByName(name);
             // in case categories were used, use them instead
-            if (DataID != -1)
+            if (DataID != -1 && ViewState["al_categories"] != null)
             {
                 definition["categories"] = Categories.Trim();
             }
@@ -121,13 +121,12 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
 
         string filter = "1=1 AND published = 1";
         string filterCats = definition["categories"].ToString().Trim();
-        // Any entry containing "-1" selects every category and also drops the published test, so
-        // unpublished articles are listed too. A substring match means values such as "-12" hit
-        // this branch as well.
+        // Any entry containing "-1" selects every category, published articles only. A substring
+        // match means values such as "-12" hit this branch as well.
         if (filterCats.Contains("-1"))
         {
             // everything selected
-            filter = "1=1";
+            filter = "1=1 AND published = 1";
         }
         else
         {
@@ -144,9 +143,11 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
                     builder.Append("column_id = " + categoryId + " OR ");
             }
             filter = builder.ToString().Trim();
+            // If no entry parsed, there is nothing to list and the placeholder stays hidden.
+            if (filter.Length == 0)
+                return;
 
-            // The loop leaves a trailing "OR"; it is cut here. If no entry parsed, the filter ends
-            // up as "() AND published = 1".
+            // The loop leaves a trailing "OR"; it is cut here.
             if (filter.EndsWith("OR"))
                 filter = filter.Remove(filter.LastIndexOf("OR"));
             filter = "(" + filter.Trim() + ") AND published = 1";
@@ -600,8 +601,9 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
                         r_articleInfo);
                     introBuilder.AppendLine(introPatt);
 
-                    // add separator for a new row?
-                    if (l % columns == 0)
+                    // add separator for a new row? A single column, as for 0, ends a row with
+                    // every item.
+                    if (columns == 0 || l % columns == 0)
                     {
                         introBuilder.AppendLine(separatorRow);
                     }

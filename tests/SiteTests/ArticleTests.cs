@@ -44,6 +44,14 @@ namespace SiteTests
             Assert.NotEmpty(wrapper);
             Assert.Contains("var newHtml = $('#" + wrapper + "').html();", html);
             Assert.Contains("$('#" + holder + "').html(newHtml);", html);
+
+            // With the article's view state minimized, a postback parses the article again.
+            site.Sql("INSERT INTO configuration VALUES ('minimize_viewstate', 'true');");
+            html = Site.ResponseHtml(site.PostBack("Detail.aspx?ID=1&title=Host", site.Get("Detail.aspx?ID=1&title=Host")));
+            site.Sql("DELETE FROM configuration WHERE key = 'minimize_viewstate';");
+            holder = Regex.Match(html, "<p>Intro</p><div id=\"(zholder_\\w+)\"></div><p>End</p>").Groups[1].Value;
+            Assert.NotEmpty(holder);
+            Assert.Contains("$('#" + holder + "').html(newHtml);", html);
         }
 
         [Fact]
@@ -71,6 +79,12 @@ namespace SiteTests
             string second = site.Get("Detail.aspx?ID=1&title=Host&pag_start=2");
             Assert.Equal("Bravo,Alpha", Titles(second));
             Assert.Contains("<p class=\"counter\">Page 2 of 2</p>", second);
+
+            // No columns stored: one intro item a row.
+            site.Sql("UPDATE articles_list SET columns = 0;");
+            html = site.Article("{widget:ArticlesList;Name=news}");
+            Assert.Equal("Golf,Foxtrot,Echo,Delta,Charlie", Titles(html));
+            Assert.Equal(2, Count(html, "<span class=\"al-row-separator\"></span>"));
         }
 
         [Fact]
@@ -93,6 +107,10 @@ namespace SiteTests
             Assert.Equal(4, Count(html, "class=\"intro-item item-"));
             Assert.Equal(5, Count(html, "class=\"link-item item-"));
             Assert.Equal(string.Join(",", Enumerable.Range(32, 10).Reverse().Select(i => "Third " + i)), Titles(html));
+
+            // -1 selects every column, still only the published articles.
+            html = site.Article("{widget:ArticlesList;Categories=-1;Name=}");
+            Assert.Equal("Golf,Foxtrot,Echo,Delta,Charlie,Bravo,Alpha,Third 41,Third 40,Third 39", Titles(html));
         }
 
         [Fact]
@@ -104,6 +122,9 @@ namespace SiteTests
             string html = site.Article("{widget:ArticlesList;Categories=5;DataID=7}");
             Assert.Equal("Five F,Five E,Five D,Five C,Five B", Titles(html));
             Assert.Contains("Page 1 of 2", html);
+
+            // With no Categories given, the stored categories stay.
+            Assert.Equal("Golf,Foxtrot,Echo,Delta,Charlie", Titles(site.Article("{widget:ArticlesList;DataID=7}")));
 
             // An unknown DataID falls back to the ad-hoc layout: 1 leading, 4 intro, 5 links.
             html = site.Article("{widget:ArticlesList;Categories=5;DataID=99}");
