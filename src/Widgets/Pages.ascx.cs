@@ -46,7 +46,7 @@ public partial class widgets_Pages : System.Web.UI.UserControl
         { 
             // The class string is the 1-based position then the page ID, e.g. "2 about"; it is
             // built before page_id may be rewritten below.
-            string classString = ((int)(i + 1)).ToString() + " " + pgs.Rows[i]["page_id"].ToString().Trim();
+            string classString = (i + 1).ToString() + " " + pgs.Rows[i]["page_id"].ToString().Trim();
             string pageID = pgs.Rows[i]["page_id"].ToString().Trim();
 
             string theValue = string.Empty;

@@ -27,11 +27,11 @@ public partial class widgets_Popular : System.Web.UI.UserControl
 
         for (int i = 0; i < arts.Rows.Count; i++)
         {
-            string idss = arts.Rows[i]["ID"].ToString().Trim();
-            string cidss = arts.Rows[i]["column_id"].ToString().Trim();
+            string articleID = arts.Rows[i]["ID"].ToString().Trim();
+            string columnID = arts.Rows[i]["column_id"].ToString().Trim();
             // The class string is the 1-based position, then "aid" with the article ID and "cid"
             // with the column ID, e.g. row 0 with ID 7 in column 3 gives "1 aid7 cid3".
-            string classString = ((int)(i + 1)).ToString() + " aid" + idss + " cid" + cidss;
+            string classString = (i + 1).ToString() + " aid" + articleID + " cid" + columnID;
 
             // A single row gets only " last", never " first", because the last-row test runs
             // first.
