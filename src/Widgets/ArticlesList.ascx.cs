@@ -83,7 +83,7 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
             if (cats.Length == 0)
                 return;
 
-            // create a view with cagtegories
+            // create a view with categories
             DataTable metaData = ZAdmin.ArticlesList.GetArticlesListMetaData();
             // The ad-hoc definition uses the list's metadata schema so displayData can read the
             // same columns as a stored definition.
@@ -393,7 +393,7 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
                     {
                         // show info header if anything is visible
                         string infoHits = string.Empty;
-                        string infoWritter = string.Empty;
+                        string infoWriter = string.Empty;
                         string infoDate = string.Empty;
 
                         // Leading items show the full date and time ("F"); intro items below show
@@ -411,7 +411,7 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
                             // A non-empty alias replaces the author name.
                             if (auth2.Length > 0)
                                 auth = auth2;
-                            infoWritter = "<dd class=\"createdby\">Written by " + Server.HtmlEncode(auth) + "</dd>\n";
+                            infoWriter = "<dd class=\"createdby\">Written by " + Server.HtmlEncode(auth) + "</dd>\n";
                         }
                         if (sshits)
                         {
@@ -429,7 +429,7 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
                         r_articleInfo = String.Format(row_info_pat,
                             infoDate,
                             infoHits,
-                            infoWritter);
+                            infoWriter);
                     }
 
                     // Leading grid don't support articles with
@@ -520,7 +520,7 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
                     {
                         // show info header if anything is visible
                         string infoHits = string.Empty;
-                        string infoWritter = string.Empty;
+                        string infoWriter = string.Empty;
                         string infoDate = string.Empty;
 
                         if (ssdate)
@@ -535,7 +535,7 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
                             string auth2 = data.Rows[0]["author_alias"].ToString().Trim();
                             if (auth2.Length > 0)
                                 auth = auth2;
-                            infoWritter = "<dd class=\"createdby\">Written by " + Server.HtmlEncode(auth) + "</dd>\n";
+                            infoWriter = "<dd class=\"createdby\">Written by " + Server.HtmlEncode(auth) + "</dd>\n";
                         }
                         if (sshits)
                         {
@@ -551,7 +551,7 @@ public partial class widgets_ArticlesList : System.Web.UI.UserControl
                         r_articleInfo = String.Format(row_info_pat,
                             infoDate,
                             infoHits,
-                            infoWritter);
+                            infoWriter);
                     }
 
                     // --

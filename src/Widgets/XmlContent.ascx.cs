@@ -49,19 +49,19 @@ public partial class widgets_XmlContent : System.Web.UI.UserControl
 
       // The file names come from the row and are joined under App_Data, with the .xml and .xslt
       // extensions added here.
-      string xmlXPath = this.Server.MapPath("~/App_Data/XMLContent/xml/" + xmlFile + ".xml");
-      string xslXPath = this.Server.MapPath("~/App_Data/XMLContent/xslt/" + xslFile + ".xslt");
+      string xmlPath = this.Server.MapPath("~/App_Data/XMLContent/xml/" + xmlFile + ".xml");
+      string xslPath = this.Server.MapPath("~/App_Data/XMLContent/xslt/" + xslFile + ".xslt");
       string xmlText = string.Empty;
 
       // When isXmlUrl is set, the XML is read from the stored URL instead of the local file. The
       // stylesheet is always the local one.
       if (isXmlUrl)
       {
-         xmlText = Utils.XML.TransformXML(xmlUrl, xslXPath);
+         xmlText = Utils.XML.TransformXML(xmlUrl, xslPath);
       }
       else
       {
-         xmlText = Utils.XML.TransformXML(xmlXPath, xslXPath);
+         xmlText = Utils.XML.TransformXML(xmlPath, xslPath);
       }
 
       this.litContent.Text = xmlText;
