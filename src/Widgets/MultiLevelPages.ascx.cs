@@ -130,8 +130,8 @@ public partial class widgets_MultiLevelPages : System.Web.UI.UserControl
       // sets a CSS class per item index
       for (int count = 0; count < pages.Rows.Count; count++)
       {
-         string page_id = pages.Rows[count]["page_id"].ToString().Trim();
-         string compare_next = pages.Rows[count]["page_id"].ToString().Trim();
+         string classString = pages.Rows[count]["page_id"].ToString().Trim();
+         string pageID = pages.Rows[count]["page_id"].ToString().Trim();
 
          string request_qs = string.Empty;
          // Only the first query-string value is compared with the page id, whatever its key is.
@@ -140,24 +140,24 @@ public partial class widgets_MultiLevelPages : System.Web.UI.UserControl
             request_qs = Request.QueryString[0] != null ? Request.QueryString[0] : string.Empty;
          }
 
-         if (compare_next == request_qs && Misc.GetCurrentPageName().ToLower() == "pages.aspx")
+         if (pageID == request_qs && Misc.GetCurrentPageName().ToLower() == "pages.aspx")
          {
-            page_id += " selected";
+            classString += " selected";
          }
 
          if (count == pages.Rows.Count - 1)
          {
-            page_id += " last";
+            classString += " last";
          }
 
-         pages.Rows[count]["classbyindex"] = page_id;
+         pages.Rows[count]["classbyindex"] = classString;
 
          if (!urlFriendly)
          {
             // Without friendly URLs the row's page_id becomes a link, for example id 5 becomes
             // "Pages.aspx?pageid=5". getPageByID is then called with the same prefixed form so the
             // lookup still matches.
-            pages.Rows[count]["page_id"] = "Pages.aspx?pageid=" + compare_next;
+            pages.Rows[count]["page_id"] = "Pages.aspx?pageid=" + pageID;
          }
       }
 
@@ -181,8 +181,7 @@ public partial class widgets_MultiLevelPages : System.Web.UI.UserControl
 
       createULMenus(ref menu, urlFriendly);
 
-      string navigation = menu.ToString();
-      this.MainMenu.Text = navigation;
+      this.MainMenu.Text = menu.ToString();
    }
 
    private void createULMenus(ref StringBuilder menusBuilder, bool urlFriendly)
