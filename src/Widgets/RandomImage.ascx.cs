@@ -37,7 +37,7 @@ public partial class widgets_RandomImage : System.Web.UI.UserControl
       // Extensions may be written with or without a leading dot, for example "jpg;.png". A type
       // that matches in both forms adds the file twice, which makes it more likely to be picked.
       string[] extensions = allowedTypes.ToLower().Trim().Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-      List<string> fileLIst = new List<string>();
+      List<string> fileList = new List<string>();
       string rPath;
 
       try
@@ -54,19 +54,19 @@ public partial class widgets_RandomImage : System.Web.UI.UserControl
             {
                if (type.ToLower() == ext.ToLower() || "." + type.ToLower() == ext.ToLower())
                {
-                  fileLIst.Add(name);
+                  fileList.Add(name);
                }
             }
          }
 
-         if (fileLIst.Count == 0)
+         if (fileList.Count == 0)
          {
             return string.Empty;
          }
 
 
          Random rnd = new Random();
-         int rnIndex = rnd.Next(fileLIst.Count);
+         int rnIndex = rnd.Next(fileList.Count);
 
          // The returned path is relative to the site: the leading slash is removed and a trailing
          // slash is ensured before the file name is added.
@@ -79,7 +79,7 @@ public partial class widgets_RandomImage : System.Web.UI.UserControl
 
          filePath = filePath.SlashRight();
 
-         return filePath + fileLIst[rnIndex];
+         return filePath + fileList[rnIndex];
       }
       catch
       {
@@ -141,13 +141,11 @@ public partial class widgets_RandomImage : System.Web.UI.UserControl
 
       if (link.Length > 0)
       {
-         string linkOutput = string.Format(linkHTML, link, fImg, styleProp);
-         this.litContent.Text = linkOutput;
+         this.litContent.Text = string.Format(linkHTML, link, fImg, styleProp);
          return;
       }
 
-      string staticOutput = string.Format(staticHTML, fImg, styleProp);
-      this.litContent.Text = staticOutput;
+      this.litContent.Text = string.Format(staticHTML, fImg, styleProp);
       
 
    }
