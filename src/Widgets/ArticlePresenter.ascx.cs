@@ -27,28 +27,17 @@ public partial class widgets_ArticlePresenter : System.Web.UI.UserControl
    /// </summary>
    public void ParseArticle(string textToParse)
    {
-      string modules = string.Empty;
-      string moduleHolders = string.Empty;
-      string moduleProperties = string.Empty;
-
       // On a postback the article and the modules come back from ViewState, so parsing again
       // would only repeat that work, unless the article's view state is off.
       if (this.IsPostBack && this.litArticle.EnableViewState) return;
 
-      string html = string.Empty;
-
       ArticleParser.ArticleContents contents = ArticleParser.GetParsedArticle(textToParse, this.Page);
 
-      html = contents.HTML;
-      modules = contents.Modules;
-      moduleHolders = contents.ModuleHolders;
-      moduleProperties = contents.ModuleProperties;
+      this.ViewState["modules"] = contents.Modules;
+      this.ViewState["modules-holders"] = contents.ModuleHolders;
+      this.ViewState["modules-properties"] = contents.ModuleProperties;
 
-      this.ViewState["modules"] = modules;
-      this.ViewState["modules-holders"] = moduleHolders;
-      this.ViewState["modules-properties"] = moduleProperties;
-
-      litArticle.Text = html;
+      litArticle.Text = contents.HTML;
    }
 
    protected void Page_Init(object sender, EventArgs e)
@@ -84,19 +73,15 @@ public partial class widgets_ArticlePresenter : System.Web.UI.UserControl
 
    protected void Page_Load(object sender, EventArgs e)
    {
-      string modules = string.Empty;
-      string moduleHolders = string.Empty;
-      string moduleProperties = string.Empty;
-
       // All three lists must be present. Without them there is nothing to rebuild, for example
       // when ParseArticle has never run.
       if (this.ViewState["modules"] == null || this.ViewState["modules-holders"] == null || this.ViewState["modules-properties"] == null)
       {
          return;
       }
-      modules = this.ViewState["modules"].ToString();
-      moduleHolders = this.ViewState["modules-holders"].ToString();
-      moduleProperties = this.ViewState["modules-properties"].ToString();
+      string modules = this.ViewState["modules"].ToString();
+      string moduleHolders = this.ViewState["modules-holders"].ToString();
+      string moduleProperties = this.ViewState["modules-properties"].ToString();
 
       if (modules.Length > 0)
       {

@@ -16,9 +16,7 @@ public partial class widgets_ContactsList : System.Web.UI.UserControl
     {
         set
         {
-            string listName = value;
-
-            getData(listName);
+            getData(value);
         }
     }
 
@@ -216,7 +214,7 @@ public partial class widgets_ContactsList : System.Web.UI.UserControl
 
         if (paging)
         {
-            System.Web.UI.WebControls.PagedDataSource pg = new System.Web.UI.WebControls.PagedDataSource();
+            PagedDataSource pg = new PagedDataSource();
 
             pg.PageSize = pageSize;
             pg.AllowPaging = true;

@@ -421,7 +421,7 @@ public partial class widgets_DownloadFiles : System.Web.UI.UserControl
    {
       if (ctrl is LinkButton)
       {
-         LinkButton lButton = (ctrl as LinkButton);
+         LinkButton lButton = ctrl as LinkButton;
          string cType = lButton.CommandArgument.Trim().ToLower();
          string[] cSort = this.SortOrder.ToLower().Trim().Split(' ');
 
